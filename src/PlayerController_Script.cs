@@ -130,12 +130,15 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
         playerPointer.transform.position = transform.position;
         if (totalBullets == 0 && currentMagzine_bulletsCount == 0)
             zeroAmmo = true;
-        // Plays the hit sound each time health falls another 10 units: at 290 or below, then 280,
-        // and so on. A large drop triggers once per frame until the counter catches up.
+        // Plays the hit sound and shakes the camera each time health falls another 10 units: at 290
+        // or below, then 280, and so on. A large drop triggers once per frame until the counter
+        // catches up.
         if (playerHealtBarWidht <= 300 - 10 * shakeCounter) {
             shakeOnlyOnce = true;
-            if (shakeOnlyOnce)
+            if (shakeOnlyOnce) {
                 startUpSoundController.SendMessage("playerHitButtonSound");
+                cameraController.Shake();
+            }
             shakeOnlyOnce = false;
             shakeCounter++;
         }
