@@ -15,7 +15,14 @@ public static class Game
         Start();
         string line;
         while (!Loop.quit && (line = Console.ReadLine()) != null)
-            Command(line);
+            try
+            {
+                Command(line);
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException)
+            {
+                Console.WriteLine("cannot run: " + line);
+            }
     }
 
     // Starts the game as the player would: startUpScene first, then frames until the menu is up.

@@ -253,24 +253,20 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal bool isDone;
     }
 
     public static class Application
     {
-        public static void LoadLevel(string name) => Loop.pending = name;
+        public static void LoadLevel(string name) => Loop.pending = name ?? "";
 
         public static AsyncOperation LoadLevelAsync(string name)
         {
@@ -384,7 +380,7 @@ namespace UnityEngine
         // Every object that DontDestroyOnLoad did not keep goes, then the scene is built anew.
         public static void Load(string name)
         {
-            if (name == null || !scenes.ContainsKey(name))
+            if (!scenes.ContainsKey(name))
             {
                 Debug.Log("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
                 return;
