@@ -21,13 +21,14 @@ public static class Game
             }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException)
             {
-                Console.WriteLine("cannot run: " + line);
+                Loop.log.WriteLine("cannot run: " + line);
             }
     }
 
     // Starts the game as the player would: startUpScene first, then frames until the menu is up.
     public static void Start()
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Loop.Reset();
         Loop.scenes.Clear();
         foreach (var (scene, script) in new[] {
@@ -48,7 +49,7 @@ public static class Game
     public static void Command(string line)
     {
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        float F(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
+        float F(int i) => float.Parse(w[i]);
         if (w.Length == 0) return;
         switch (w[0])
         {
@@ -63,10 +64,11 @@ public static class Game
                 Frames(1, TouchPhase.Ended, F(1), F(2));
                 break;
             case "drag":
+                var moves = Count(F(5));
                 Frames(1, TouchPhase.Began, F(1), F(2));
-                for (var n = Count(F(5)); n > 0; n--)
-                    Frames(1, TouchPhase.Moved, F(1) + F(3) * (Count(F(5)) - n + 1), F(2) + F(4) * (Count(F(5)) - n + 1), F(3), F(4));
-                Frames(1, TouchPhase.Ended, F(1) + F(3) * Count(F(5)), F(2) + F(4) * Count(F(5)));
+                for (var k = 1; k <= moves; k++)
+                    Frames(1, TouchPhase.Moved, F(1) + F(3) * k, F(2) + F(4) * k, F(3), F(4));
+                Frames(1, TouchPhase.Ended, F(1) + F(3) * moves, F(2) + F(4) * moves);
                 break;
             case "key":
                 Input.keysDown.Add(Enum.Parse<KeyCode>(w[1]));
@@ -113,8 +115,8 @@ public static class Game
 
     static void Show()
     {
-        string R(Rect r) => FormattableString.Invariant($"{r.x:0.#},{r.y:0.#} {r.width:0.#}x{r.height:0.#}");
-        string A(float degrees) => (degrees > 180 ? degrees - 360 : degrees).ToString("0.0", CultureInfo.InvariantCulture);
+        string R(Rect r) => $"{r.x:0.#},{r.y:0.#} {r.width:0.#}x{r.height:0.#}";
+        string A(float degrees) => (degrees > 180 ? degrees - 360 : degrees).ToString("0.0");
         foreach (var d in GUI.drawn) Loop.log.WriteLine($"{d.kind} {R(d.rect)} \"{d.text}\" {d.name}");
         foreach (var g in Loop.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<GUITexture>()).Where(g => g != null))
             Loop.log.WriteLine($"GUITexture {g.gameObject.name} {R(new Rect(g.pixelInset.x, Screen.height - g.pixelInset.y - g.pixelInset.height, g.pixelInset.width, g.pixelInset.height))} {g.texture.name}");
@@ -124,12 +126,12 @@ public static class Game
         Loop.log.WriteLine($"camera yaw {A(eye.eulerAngles.y)} pitch {A(eye.eulerAngles.x)} fov {camera.fieldOfView}");
         Loop.log.WriteLine(Physics.Raycast(eye.position, eye.forward, out var hit, Mathf.Infinity)
             ? $"ray hits {hit.transform.gameObject.name} ({hit.transform.tag}) at {(hit.point - eye.position).magnitude:0.0}" : "ray hits nothing");
-        foreach (var e in Loop.objects.Where(o => o.activeInHierarchy && o.GetComponent<EnemyController_Script>()?.enemy == null && o.GetComponent<EnemyController_Script>() != null))
+        foreach (var e in Loop.objects.Where(o => o.activeInHierarchy && o.GetComponent<EnemyController_Script>() is { enemy: null }))
         {
             var d = e.transform.position - eye.position;
             var yaw = Math.Atan2(d.x, d.z) * 180 / Math.PI;
             var pitch = -Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * 180 / Math.PI;
-            Loop.log.WriteLine(FormattableString.Invariant($"enemy {e.name} yaw {yaw:0.0} pitch {pitch:0.0}"));
+            Loop.log.WriteLine($"enemy {e.name} yaw {yaw:0.0} pitch {pitch:0.0}");
         }
     }
 

@@ -46,7 +46,7 @@ public class GameTests : IDisposable
         var d = point - eye.position;
         var yaw = Math.Atan2(d.x, d.z) * 180 / Math.PI - Signed(eye.eulerAngles.y);
         var pitch = -Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * 180 / Math.PI - Signed(eye.eulerAngles.x);
-        Run(FormattableString.Invariant($"drag 400 400 {yaw} {pitch} 0.2"));
+        Run($"drag 400 400 {yaw} {pitch} 0.2");
     }
 
     void HeadShot(GameObject enemy)
@@ -58,7 +58,7 @@ public class GameTests : IDisposable
     string Play(int unlocked, float x, float y)
     {
         PlayerPrefs.SetInt("unlockedLevelsCounter", unlocked);
-        return Run("tap 640 329", FormattableString.Invariant($"tap {x} {y}"), "wait 0.1");
+        return Run("tap 640 329", $"tap {x} {y}", "wait 0.1");
     }
 
     static string Label => GUI.drawn.First(d => d.name == "labelStyle").text;
