@@ -61,7 +61,7 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(Type type) =>
-            Loop.objects.Where(o => o.live).SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
+            Loop.Live<Component>().FirstOrDefault(type.IsInstanceOfType);
     }
 
     public sealed class GameObject : Object
@@ -337,7 +337,7 @@ namespace UnityEngine
         {
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            var scripts = objects.Where(o => o.live).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            var scripts = Live<MonoBehaviour>();
             foreach (var b in scripts.Where(b => !b.started && b.gameObject.live))
             {
                 b.started = true;
@@ -419,6 +419,9 @@ namespace UnityEngine
             go.transform.SetParent(null);
             foreach (var child in go.transform.children.ToList()) Remove(child.gameObject);
         }
+
+        // The components of a kind on live objects: active in the hierarchy and not destroyed.
+        internal static List<T> Live<T>() => objects.Where(o => o.live).SelectMany(o => o.components.OfType<T>()).ToList();
 
         internal static MethodInfo Method(MonoBehaviour b, string name, params Type[] types) =>
             b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, types, null);

@@ -77,15 +77,13 @@ namespace UnityEngine
     {
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> colliders => Loop.objects.Where(o => o.live).SelectMany(o => o.components.OfType<Collider>()).ToList();
-
         // A ray that starts inside a collider does not hit it, as in Unity.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
             var nearest = maxDistance;
             direction = direction.normalized;
-            foreach (var c in colliders)
+            foreach (var c in Loop.Live<Collider>())
                 if (c.Hit(origin, direction, out var normal) is float t && t <= nearest)
                 {
                     nearest = t;
@@ -96,7 +94,7 @@ namespace UnityEngine
 
         internal static void CheckTriggers()
         {
-            var all = colliders;
+            var all = Loop.Live<Collider>();
             var now = new HashSet<(Collider, Collider)>();
             for (var i = 0; i < all.Count; i++)
                 for (var j = i + 1; j < all.Count; j++)
