@@ -37,7 +37,7 @@ public class Level : MonoBehaviour
         {
             selected = -1;
             previousDelta = touch.deltaPosition.x;
-            scrollPosition.x = scrollPosition.x + touch.deltaPosition.x;
+            scrollPosition.x = scrollPosition.x - touch.deltaPosition.x;
         }
         else if (touch.phase == TouchPhase.Ended)
         {

@@ -96,7 +96,7 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
             }
         }
         // The ray is cast every frame, but effects spawn only after fireBullet sets
-        // displayHitPrefab. The flag is cleared only inside a hit.
+        // displayHitPrefab. The flag is cleared after the ray, hit or miss.
         if (UnityEngine.Physics.Raycast(UnityEngine.Camera.main.transform.position, UnityEngine.Camera.main.transform.forward, out hit, UnityEngine.Mathf.Infinity)) {
             UnityEngine.Vector3 hitPosition = hit.point;
             UnityEngine.Quaternion hitRotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
@@ -124,9 +124,9 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
                     _newHitPrefab_1.transform.parent = hit.transform;
                     hit.transform.gameObject.SendMessage("IncreaseEnemyHeadHealthCounter");
                 }
-                displayHitPrefab = false;
             }
         }
+        displayHitPrefab = false;
         playerPointer.transform.position = transform.position;
         if (totalBullets == 0 && currentMagzine_bulletsCount == 0)
             zeroAmmo = true;
@@ -145,7 +145,7 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
     }
     public virtual void  fireBullet ()
     {
-        // Only a live shot advances nextFire, limiting shots to one per 0.2 s.
+        // A shot or an empty click advances nextFire, limiting either to one per 0.2 s.
         if (!(UnityEngine.Time.time < nextFire)) {
             if (currentMagzine_bulletsCount > 0) {
                 gameObject.animation["M16_fire"].speed = 4;
@@ -160,6 +160,7 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
             } else {
                 animation.Play("M16_fire(rifle_empty)");
                 startUpSoundController.SendMessage("playoOutofAmmoButtonSound");
+                nextFire = UnityEngine.Time.time + fireRate;
             }
         }
     }
@@ -229,9 +230,12 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
     public virtual void  OnTriggerEnter ( UnityEngine.Collider other  )
     {
         {
-            // Pickups restore full health, or a full magazine of 30 plus 90 in reserve.
-            if (other.tag == "healthKit")
+            // Pickups restore full health, with the hit sound counted again from 300, or a full
+            // magazine of 30 plus 90 in reserve.
+            if (other.tag == "healthKit") {
                 playerHealtBarWidht = 300;
+                shakeCounter = 1;
+            }
             if (other.tag == "bulletsKit") {
                 currentMagzine_bulletsCount = 30;
                 totalBullets = 90;

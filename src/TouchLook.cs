@@ -47,9 +47,10 @@ public class TouchLook : UnityEngine.MonoBehaviour
                 if ((beginTouch.phase == UnityEngine.TouchPhase.Moved) && !disableFireButton_Rect.HitTest(beginTouch.position, null) && !disable_Touchlook_Rect.HitTest(beginTouch.position, null) && !disableReloadButton_Rect.HitTest(beginTouch.position, null)) {
                     delta = beginTouch.deltaPosition;
                     // Horizontal drag turns yaw and vertical drag turns pitch, scaled by
-                    // deltaTime. Pitch is negated unless invertY is set, so dragging up looks up.
+                    // deltaTime. Yaw is negated if invertX is set, pitch unless invertY is set, so
+                    // dragging up looks up.
                     rotationZ = delta.x * sensitivityX * UnityEngine.Time.deltaTime;
-                    rotationZ = !invertX ? rotationZ * 1 : rotationZ;
+                    rotationZ = !invertX ? rotationZ * 1 : rotationZ * -1;
                     rotationX = delta.y * sensitivityY * UnityEngine.Time.deltaTime;
                     rotationX = !invertY ? rotationX * -1 : rotationX;
                     // Yaw is kept within 90 degrees either side of 0. Rotation is applied only

@@ -330,6 +330,6 @@ public class GameTests : IDisposable
     public void TestRow_ButtonsScrollSidewaysAndPrintTheirNumber()
     {
         Assert.Contains("Testing 0", Run("load levelScene", "tap 170 140"));
-        Assert.Contains("Testing 9", Run("drag 300 150 20 0 1", "tap 800 140"));
+        Assert.Contains("Testing 9", Run("drag 300 150 -20 0 1", "tap 800 140"));
     }
 }
