@@ -31,8 +31,8 @@ public class MainMenuController_Script : UnityEngine.MonoBehaviour
             startUpSoundController.SendMessage("setMenuBGMusic");
             isFromGamePlay = false;
         }
-        UnityEngine.GameObject _LeadBoltAd_0 = new UnityEngine.GameObject("LeadBoltAd");
-        _LeadBoltAd_0.AddComponent("LeadBoltAdding");
+        UnityEngine.GameObject leadBoltAd = new UnityEngine.GameObject("LeadBoltAd");
+        leadBoltAd.AddComponent("LeadBoltAdding");
     }
     public virtual void  Update ()
     {
@@ -47,7 +47,7 @@ public class MainMenuController_Script : UnityEngine.MonoBehaviour
         scale.y = (((float)UnityEngine.Screen.height)) / originalHeight;
         scale.z = 1;
         // The previous matrix is restored at the end so GUI drawn elsewhere is not scaled twice.
-        UnityEngine.Matrix4x4 _saveMatrix_1 = UnityEngine.GUI.matrix;
+        UnityEngine.Matrix4x4 saveMatrix = UnityEngine.GUI.matrix;
         UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, scale);
         UnityEngine.GUI.skin = skin;
         UnityEngine.GUI.skin.button.fontSize = 30;
@@ -65,7 +65,7 @@ public class MainMenuController_Script : UnityEngine.MonoBehaviour
             startUpSoundController.SendMessage("playButtonSound");
             UnityEngine.Application.OpenURL("https://play.google.com/store/apps/developer?id=Example+Developer");
         }
-        UnityEngine.GUI.matrix = _saveMatrix_1;
+        UnityEngine.GUI.matrix = saveMatrix;
     }
     public virtual void  Main ()
     {

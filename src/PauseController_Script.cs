@@ -45,7 +45,7 @@ public class PauseController_Script : UnityEngine.MonoBehaviour
         scale.x = (((float)UnityEngine.Screen.width)) / originalWidth;
         scale.y = (((float)UnityEngine.Screen.height)) / originalHeight;
         scale.z = 1;
-        UnityEngine.Matrix4x4 _saveMatrix_2 = UnityEngine.GUI.matrix;
+        UnityEngine.Matrix4x4 saveMatrix = UnityEngine.GUI.matrix;
         UnityEngine.GUI.skin = skin;
         UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, scale);
         UnityEngine.GUI.skin.button.fontSize = 20;
@@ -53,8 +53,8 @@ public class PauseController_Script : UnityEngine.MonoBehaviour
             // Set only by the pause button, so the object is created once per pause. Without this,
             // it would be created on every OnGUI call, and OnGUI runs several times per frame.
             if (showLeadBolt) {
-                UnityEngine.GameObject _LeadBoltAd_1 = new UnityEngine.GameObject("LeadBoltAd");
-                _LeadBoltAd_1.AddComponent("LeadBoltAdding");
+                UnityEngine.GameObject leadBoltAd = new UnityEngine.GameObject("LeadBoltAd");
+                leadBoltAd.AddComponent("LeadBoltAdding");
                 showLeadBolt = false;
             }
             // Time scale 0 freezes time-driven gameplay while paused. Every exit branch sets it
@@ -101,7 +101,7 @@ public class PauseController_Script : UnityEngine.MonoBehaviour
                 showLeadBolt = true;
             }
         }
-        UnityEngine.GUI.matrix = _saveMatrix_2;
+        UnityEngine.GUI.matrix = saveMatrix;
     }
     public virtual void  Main ()
     {

@@ -64,8 +64,8 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
         zoomCounter = 0;
         shakeCounter = 1;
         shakeOnlyOnce = true;
-        UnityEngine.GameObject _heyZapAd_0 = new UnityEngine.GameObject("heyZapAd");
-        _heyZapAd_0.AddComponent("HeyzapAdding");
+        UnityEngine.GameObject heyZapAd = new UnityEngine.GameObject("heyZapAd");
+        heyZapAd.AddComponent("HeyzapAdding");
     }
     public virtual void  Update ()
     {
@@ -102,26 +102,26 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
             UnityEngine.Quaternion hitRotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
             if (displayHitPrefab) {
                 if (hit.transform.tag == "Metal") {
-                    UnityEngine.GameObject _newHitPrefab_1 = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(metalPrefab, hitPosition, hitRotation)));
+                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(metalPrefab, hitPosition, hitRotation)));
                     // Effects are parented to the hit object so they move with it.
-                    _newHitPrefab_1.transform.parent = hit.transform;
+                    newHitPrefab.transform.parent = hit.transform;
                 }
                 if (hit.transform.tag == "Ground") {
-                    UnityEngine.GameObject _newHitPrefab_1 = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(groundPrefab, hitPosition, hitRotation)));
-                    _newHitPrefab_1.transform.parent = hit.transform;
+                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(groundPrefab, hitPosition, hitRotation)));
+                    newHitPrefab.transform.parent = hit.transform;
                 }
                 if (hit.transform.tag == "Glass") {
-                    UnityEngine.GameObject _newHitPrefab_1 = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(glassPrefab, hitPosition, hitRotation)));
-                    _newHitPrefab_1.transform.parent = hit.transform;
+                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(glassPrefab, hitPosition, hitRotation)));
+                    newHitPrefab.transform.parent = hit.transform;
                 }
                 if (hit.transform.tag == "enemy_bodyCollider") {
-                    UnityEngine.GameObject _newHitPrefab_1 = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(enemyPrefab, hitPosition, hitRotation)));
-                    _newHitPrefab_1.transform.parent = hit.transform;
+                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(enemyPrefab, hitPosition, hitRotation)));
+                    newHitPrefab.transform.parent = hit.transform;
                     hit.transform.gameObject.SendMessage("IncreaseEnemyBodyHealthCounter");
                 }
                 if (hit.transform.tag == "enemy_headColldier") {
-                    UnityEngine.GameObject _newHitPrefab_1 = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(enemyPrefab, hitPosition, hitRotation)));
-                    _newHitPrefab_1.transform.parent = hit.transform;
+                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(enemyPrefab, hitPosition, hitRotation)));
+                    newHitPrefab.transform.parent = hit.transform;
                     hit.transform.gameObject.SendMessage("IncreaseEnemyHeadHealthCounter");
                 }
             }
@@ -155,8 +155,8 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
                 startUpSoundController.SendMessage("playFireButtonSound");
                 currentMagzine_bulletsCount--;
                 nextFire = UnityEngine.Time.time + fireRate;
-                UnityEngine.GameObject _muzzleFlash_3 = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(muzzleFlashPrefab, muzzleSpot.transform.position, muzzleSpot.transform.rotation)));
-                _muzzleFlash_3.transform.parent = transform;
+                UnityEngine.GameObject muzzleFlash = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(muzzleFlashPrefab, muzzleSpot.transform.position, muzzleSpot.transform.rotation)));
+                muzzleFlash.transform.parent = transform;
             } else {
                 animation.Play("M16_fire(rifle_empty)");
                 startUpSoundController.SendMessage("playoOutofAmmoButtonSound");
@@ -202,7 +202,7 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
         scale.x = (((float)UnityEngine.Screen.width)) / originalWidth;
         scale.y = (((float)UnityEngine.Screen.height)) / originalHeight;
         scale.z = 1;
-        UnityEngine.Matrix4x4 _saveMatrix_4 = UnityEngine.GUI.matrix;
+        UnityEngine.Matrix4x4 saveMatrix = UnityEngine.GUI.matrix;
         UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, scale);
         // The HUD is hidden while the pause overlay is up.
         if (!PauseController_Script.paused) {
@@ -225,7 +225,7 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
             }
             UnityEngine.GUI.Label(new UnityEngine.Rect(870, 420, 60, 60), currentMagzine_bulletsCount.ToString() + " || " + totalBullets.ToString(), labelStyle);
         }
-        UnityEngine.GUI.matrix = _saveMatrix_4;
+        UnityEngine.GUI.matrix = saveMatrix;
     }
     public virtual void  OnTriggerEnter ( UnityEngine.Collider other  )
     {
