@@ -72,22 +72,22 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
         if (UnityEngine.Input.touchCount > 0) {
             // Firing repeats while a finger rests on the fire button, throttled by fireRate.
             // Reload reacts only to a new touch. Any ended touch resets both button textures.
-            foreach (UnityEngine.Touch beginTouch in UnityEngine.Input.touches) {
-                if (beginTouch.phase == UnityEngine.TouchPhase.Stationary) {
-                    if (fireBtnTexture_Normal.HitTest(beginTouch.position)) {
+            foreach (UnityEngine.Touch touch in UnityEngine.Input.touches) {
+                if (touch.phase == UnityEngine.TouchPhase.Stationary) {
+                    if (fireBtnTexture_Normal.HitTest(touch.position)) {
                         fireBtnTexture_Normal.texture = fireBtnTextures[1];
                         if (!isReloading)
                             fireBullet();
                     }
                 } else {
-                    if (beginTouch.phase == UnityEngine.TouchPhase.Began) {
-                        if (reloadBtnTexture_Normal.HitTest(beginTouch.position)) {
+                    if (touch.phase == UnityEngine.TouchPhase.Began) {
+                        if (reloadBtnTexture_Normal.HitTest(touch.position)) {
                             reloadBtnTexture_Normal.texture = reloadBtnTextures[1];
                             if (!isReloading)
                                 StartCoroutine_Auto(reloadGun());
                         }
                     } else {
-                        if (beginTouch.phase == UnityEngine.TouchPhase.Ended) {
+                        if (touch.phase == UnityEngine.TouchPhase.Ended) {
                             fireBtnTexture_Normal.texture = fireBtnTextures[0];
                             reloadBtnTexture_Normal.texture = reloadBtnTextures[0];
                         }

@@ -42,10 +42,10 @@ public class TouchLook : UnityEngine.MonoBehaviour
             shake_intensity -= shake_decay;
         }
         if (UnityEngine.Input.touches.Length > 0) {
-            foreach (UnityEngine.Touch beginTouch in UnityEngine.Input.touches) {
+            foreach (UnityEngine.Touch touch in UnityEngine.Input.touches) {
                 // Drags currently over the fire, reload or excluded areas do not turn the camera.
-                if ((beginTouch.phase == UnityEngine.TouchPhase.Moved) && !disableFireButton_Rect.HitTest(beginTouch.position, null) && !disable_Touchlook_Rect.HitTest(beginTouch.position, null) && !disableReloadButton_Rect.HitTest(beginTouch.position, null)) {
-                    delta = beginTouch.deltaPosition;
+                if ((touch.phase == UnityEngine.TouchPhase.Moved) && !disableFireButton_Rect.HitTest(touch.position, null) && !disable_Touchlook_Rect.HitTest(touch.position, null) && !disableReloadButton_Rect.HitTest(touch.position, null)) {
+                    delta = touch.deltaPosition;
                     // Horizontal drag turns yaw and vertical drag turns pitch, scaled by
                     // deltaTime. Yaw is negated if invertX is set, pitch unless invertY is set, so
                     // dragging up looks up.
