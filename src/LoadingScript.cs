@@ -37,8 +37,8 @@ public class LoadingScript : MonoBehaviour {
 	}
 	public void OnGUI ()
 	{
-		this.scale.x = (float)Screen.width / this.originalWidth;
-		this.scale.y = (float)Screen.height / this.originalHeight;
+		this.scale.x = Screen.width / this.originalWidth;
+		this.scale.y = Screen.height / this.originalHeight;
 		this.scale.z = 1F;
 		var svMat = GUI.matrix;
 		// Maps 1024x768 design coordinates to the real screen; at 2048x1536 the scale is 2, so the

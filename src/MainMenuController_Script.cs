@@ -23,7 +23,7 @@ public class MainMenuController_Script : UnityEngine.MonoBehaviour
     public StartUpSoundController_Script startUpSoundController;
     public virtual void  Start ()
     {
-        startUpSoundController = ((StartUpSoundController_Script)(UnityEngine.Object.FindObjectOfType(typeof(StartUpSoundController_Script))));
+        startUpSoundController = (StartUpSoundController_Script)UnityEngine.Object.FindObjectOfType(typeof(StartUpSoundController_Script));
         // This flag is set by the pause menu when quitting gameplay, so menu music is switched
         // back only then. It is cleared so a later Start leaves the music alone.
         if (isFromGamePlay)
@@ -43,8 +43,8 @@ public class MainMenuController_Script : UnityEngine.MonoBehaviour
     {
         // The scale is non-uniform. On a 1280x720 screen, x is 1.25 and y is 0.9375, so the layout
         // stretches to the aspect ratio.
-        scale.x = (((float)UnityEngine.Screen.width)) / originalWidth;
-        scale.y = (((float)UnityEngine.Screen.height)) / originalHeight;
+        scale.x = UnityEngine.Screen.width / originalWidth;
+        scale.y = UnityEngine.Screen.height / originalHeight;
         scale.z = 1;
         // The previous matrix is restored at the end so GUI drawn elsewhere is not scaled twice.
         UnityEngine.Matrix4x4 saveMatrix = UnityEngine.GUI.matrix;

@@ -25,7 +25,7 @@ public class PauseController_Script : UnityEngine.MonoBehaviour
     bool showLeadBolt;
     public virtual void  Start ()
     {
-        startUpSoundController = ((StartUpSoundController_Script)(UnityEngine.Object.FindObjectOfType(typeof(StartUpSoundController_Script))));
+        startUpSoundController = (StartUpSoundController_Script)UnityEngine.Object.FindObjectOfType(typeof(StartUpSoundController_Script));
         // Static fields survive scene loads, so paused is reset here. Time scale is also reset
         // because a previous pause may have left it at 0.
         paused = false;
@@ -42,8 +42,8 @@ public class PauseController_Script : UnityEngine.MonoBehaviour
     }
     public virtual void  OnGUI ()
     {
-        scale.x = (((float)UnityEngine.Screen.width)) / originalWidth;
-        scale.y = (((float)UnityEngine.Screen.height)) / originalHeight;
+        scale.x = UnityEngine.Screen.width / originalWidth;
+        scale.y = UnityEngine.Screen.height / originalHeight;
         scale.z = 1;
         UnityEngine.Matrix4x4 saveMatrix = UnityEngine.GUI.matrix;
         UnityEngine.GUI.skin = skin;

@@ -50,8 +50,8 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
     public UnityEngine.GUIStyle labelStyle;
     public virtual void  Start ()
     {
-        startUpSoundController = ((StartUpSoundController_Script)(UnityEngine.Object.FindObjectOfType(typeof(StartUpSoundController_Script))));
-        cameraController = ((TouchLook)(UnityEngine.Object.FindObjectOfType(typeof(TouchLook))));
+        startUpSoundController = (StartUpSoundController_Script)UnityEngine.Object.FindObjectOfType(typeof(StartUpSoundController_Script));
+        cameraController = (TouchLook)UnityEngine.Object.FindObjectOfType(typeof(TouchLook));
         startUpSoundController.SendMessage("setGamePlayBGMusic");
         displayHitPrefab = false;
         isReloading = false;
@@ -102,25 +102,25 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
             UnityEngine.Quaternion hitRotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
             if (displayHitPrefab) {
                 if (hit.transform.tag == "Metal") {
-                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(metalPrefab, hitPosition, hitRotation)));
+                    UnityEngine.GameObject newHitPrefab = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(metalPrefab, hitPosition, hitRotation);
                     // Effects are parented to the hit object so they move with it.
                     newHitPrefab.transform.parent = hit.transform;
                 }
                 if (hit.transform.tag == "Ground") {
-                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(groundPrefab, hitPosition, hitRotation)));
+                    UnityEngine.GameObject newHitPrefab = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(groundPrefab, hitPosition, hitRotation);
                     newHitPrefab.transform.parent = hit.transform;
                 }
                 if (hit.transform.tag == "Glass") {
-                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(glassPrefab, hitPosition, hitRotation)));
+                    UnityEngine.GameObject newHitPrefab = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(glassPrefab, hitPosition, hitRotation);
                     newHitPrefab.transform.parent = hit.transform;
                 }
                 if (hit.transform.tag == "enemy_bodyCollider") {
-                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(enemyPrefab, hitPosition, hitRotation)));
+                    UnityEngine.GameObject newHitPrefab = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(enemyPrefab, hitPosition, hitRotation);
                     newHitPrefab.transform.parent = hit.transform;
                     hit.transform.gameObject.SendMessage("IncreaseEnemyBodyHealthCounter");
                 }
                 if (hit.transform.tag == "enemy_headColldier") {
-                    UnityEngine.GameObject newHitPrefab = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(enemyPrefab, hitPosition, hitRotation)));
+                    UnityEngine.GameObject newHitPrefab = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(enemyPrefab, hitPosition, hitRotation);
                     newHitPrefab.transform.parent = hit.transform;
                     hit.transform.gameObject.SendMessage("IncreaseEnemyHeadHealthCounter");
                 }
@@ -155,7 +155,7 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
                 startUpSoundController.SendMessage("playFireButtonSound");
                 currentMagzine_bulletsCount--;
                 nextFire = UnityEngine.Time.time + fireRate;
-                UnityEngine.GameObject muzzleFlash = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(muzzleFlashPrefab, muzzleSpot.transform.position, muzzleSpot.transform.rotation)));
+                UnityEngine.GameObject muzzleFlash = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(muzzleFlashPrefab, muzzleSpot.transform.position, muzzleSpot.transform.rotation);
                 muzzleFlash.transform.parent = transform;
             } else {
                 animation.Play("M16_fire(rifle_empty)");
@@ -199,8 +199,8 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
     }
     public virtual void  OnGUI ()
     {
-        scale.x = (((float)UnityEngine.Screen.width)) / originalWidth;
-        scale.y = (((float)UnityEngine.Screen.height)) / originalHeight;
+        scale.x = UnityEngine.Screen.width / originalWidth;
+        scale.y = UnityEngine.Screen.height / originalHeight;
         scale.z = 1;
         UnityEngine.Matrix4x4 saveMatrix = UnityEngine.GUI.matrix;
         UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity, scale);
