@@ -39,8 +39,6 @@ public class GamePlayController_Script : MonoBehaviour
 
     public virtual void Update()
     {
-        var zeroAmmoReference = true;
-
         // The rest of this Update still runs after LoadLevel, so the outcome is written before the
         // results screen reads it.
         if (enemyCounter < 1)
@@ -52,7 +50,7 @@ public class GamePlayController_Script : MonoBehaviour
 
         // If the last enemy falls on the same frame the player dies or runs dry, both blocks run
         // and the failure value 1 is written last.
-        if (PlayerController_Script.playerHealtBarWidht < 1 || PlayerController_Script.zeroAmmo == zeroAmmoReference)
+        if (PlayerController_Script.playerHealtBarWidht < 1 || PlayerController_Script.zeroAmmo)
         {
             MainMenuController_Script.isFromGamePlay = true;
             Application.LoadLevel("gameOverScene");

@@ -44,9 +44,7 @@ public class GamePlaySSController_Script : MonoBehaviour
 
     public virtual void Update()
     {
-        var zeroAmmoReference = true;
-
-        if (PlayerController_Script.playerHealtBarWidht < 1 || PlayerController_Script.zeroAmmo == zeroAmmoReference)
+        if (PlayerController_Script.playerHealtBarWidht < 1 || PlayerController_Script.zeroAmmo)
         {
             if (PlayerController_Script.playerHealtBarWidht < 1)
                 startUpSoundController.SendMessage("playerDeathButtonSound");

@@ -60,17 +60,15 @@ public class TouchLook : UnityEngine.MonoBehaviour
                         transform.localEulerAngles = transform.localEulerAngles + new UnityEngine.Vector3(rotationX, rotationZ, 0);
                     if (transform.eulerAngles.y > 90) {
                         if (transform.eulerAngles.y < 180) {
-                            float clampedAngle = 89.9f;
                             UnityEngine.Vector3 angles = transform.eulerAngles;
-                            angles.y = clampedAngle;
+                            angles.y = 89.9f;
                             transform.eulerAngles = angles;
                         }
                     }
                     if (transform.eulerAngles.y < 270) {
                         if (transform.eulerAngles.y > 180) {
-                            float clampedAngle = 270.1f;
                             UnityEngine.Vector3 angles = transform.eulerAngles;
-                            angles.y = clampedAngle;
+                            angles.y = 270.1f;
                             transform.eulerAngles = angles;
                         }
                     }
@@ -78,17 +76,15 @@ public class TouchLook : UnityEngine.MonoBehaviour
                     // looking up shows as 315–360.
                     if (transform.eulerAngles.x > 45) {
                         if (transform.eulerAngles.x < 180) {
-                            float clampedAngle = 44.9f;
                             UnityEngine.Vector3 angles = transform.eulerAngles;
-                            angles.x = clampedAngle;
+                            angles.x = 44.9f;
                             transform.eulerAngles = angles;
                         }
                     }
                     if (transform.eulerAngles.x < 315) {
                         if (transform.eulerAngles.x > 180) {
-                            float clampedAngle = 315.1f;
                             UnityEngine.Vector3 angles = transform.eulerAngles;
-                            angles.x = clampedAngle;
+                            angles.x = 315.1f;
                             transform.eulerAngles = angles;
                         }
                     }
