@@ -76,7 +76,7 @@ public class GameOverController_Script : MonoBehaviour
         GUI.skin.button.fontSize = 30;
         GUI.skin.label.fontSize = 30;
 
-        GUI.Box(new Rect(0, 0, 1024, 768), string.Empty, BGStyle);
+        GUI.Box(new Rect(0, 0, originalWidth, originalHeight), string.Empty, BGStyle);
 
         if (GUI.Button(new Rect(490, 200, 241, 54), string.Empty, restartLevelButtonStyle))
         {

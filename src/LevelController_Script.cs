@@ -121,7 +121,7 @@ public class LevelController_Script : MonoBehaviour
         GUI.skin.button.fontSize = 30;
         GUI.skin.label.fontSize = 30;
 
-        GUI.Box(new Rect(0, 0, 1024, 768), string.Empty, BGStyle);
+        GUI.Box(new Rect(0, 0, originalWidth, originalHeight), string.Empty, BGStyle);
 
         // A content height of 770 fits ten buttons 54 high, spaced 75 apart from 20. The last one
         // ends at 749.

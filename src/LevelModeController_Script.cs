@@ -58,7 +58,7 @@ public class LevelModeController_Script : MonoBehaviour
         GUI.skin.button.fontSize = 30;
         GUI.skin.label.fontSize = 30;
 
-        GUI.Box(new Rect(0, 0, 1024, 768), string.Empty, BGStyle);
+        GUI.Box(new Rect(0, 0, originalWidth, originalHeight), string.Empty, BGStyle);
 
         if (GUI.Button(new Rect(160, 200, 150, 150), string.Empty, eliminatioButtonStyle))
         {

@@ -52,7 +52,7 @@ public class MainMenuController_Script : UnityEngine.MonoBehaviour
         UnityEngine.GUI.skin = skin;
         UnityEngine.GUI.skin.button.fontSize = 30;
         UnityEngine.GUI.skin.label.fontSize = 30;
-        UnityEngine.GUI.Box(new UnityEngine.Rect(0, 0, 1024, 768), string.Empty, BGStyle);
+        UnityEngine.GUI.Box(new UnityEngine.Rect(0, 0, originalWidth, originalHeight), string.Empty, BGStyle);
         if (UnityEngine.GUI.Button(new UnityEngine.Rect(482, 303, 325, 52), string.Empty, playButtonStyle)) {
             UnityEngine.Application.LoadLevel("levelsScene");
             startUpSoundController.SendMessage("playButtonSound");

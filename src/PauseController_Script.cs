@@ -60,7 +60,7 @@ public class PauseController_Script : UnityEngine.MonoBehaviour
             // Time scale 0 freezes time-driven gameplay while paused. Every exit branch sets it
             // back to 1 before resuming or loading a scene.
             UnityEngine.Time.timeScale = 0;
-            UnityEngine.GUI.Box(new UnityEngine.Rect(0, 0, 1024, 768), string.Empty, bgLayerStyle);
+            UnityEngine.GUI.Box(new UnityEngine.Rect(0, 0, originalWidth, originalHeight), string.Empty, bgLayerStyle);
             if (UnityEngine.GUI.Button(new UnityEngine.Rect(490, 200, 241, 54), string.Empty, resumeButtonSyle))
                 resumed = true;
             if (UnityEngine.GUI.Button(new UnityEngine.Rect(490, 275, 241, 54), string.Empty, replayGamesButtonSyle))

@@ -57,7 +57,7 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
         isReloading = false;
         ifFiring = false;
         isMoving = false;
-        currentMagzine_bulletsCount = 30;
+        currentMagzine_bulletsCount = maxBulletsPerMagzine;
         totalBullets = 90;
         playerHealtBarWidht = 300;
         zeroAmmo = false;
@@ -237,7 +237,7 @@ public class PlayerController_Script : UnityEngine.MonoBehaviour
                 shakeCounter = 1;
             }
             if (other.tag == "bulletsKit") {
-                currentMagzine_bulletsCount = 30;
+                currentMagzine_bulletsCount = maxBulletsPerMagzine;
                 totalBullets = 90;
             }
         }

@@ -53,7 +53,7 @@ public class SettingsController_Script : MonoBehaviour
         GUI.skin.button.fontSize = 30;
         GUI.skin.label.fontSize = 30;
 
-        GUI.Box(new Rect(0, 0, 1024, 768), string.Empty, BGStyle);
+        GUI.Box(new Rect(0, 0, originalWidth, originalHeight), string.Empty, BGStyle);
 
         // The button shows the current state; sound is on where nothing is stored.
         var soundOff = PlayerPrefs.GetInt("soundOff");
